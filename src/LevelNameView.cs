@@ -1,0 +1,87 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public class LevelNameView : MonoBehaviour
+{
+    private enum DisplayMode { WordByWord, AllAtOnce }
+    [SerializeField]
+    private string levelName;
+    [SerializeField]
+    private Text textBox;
+    private int currentWord;
+    private string[] splitName;
+    [SerializeField]
+    private DisplayMode displayMode;
+    [SerializeField]
+    private AudioClip soundBetweenWords;
+    private GameManager _gm;
+    private SoundEffects _se;
+    [SerializeField]
+    private float delayUntilDisplay = 0.5f;
+    [SerializeField]
+    private float timeBetweenWords = 0.3f;
+
+	// Use this for initialization
+	void Awake ()
+    {
+        // Runs on every scene load while this object exists, so an object kept across loads shows
+        // the name again each time.
+        SceneManager.sceneLoaded += onLevelLoad;
+	}
+
+    private void onLevelLoad(Scene scene, LoadSceneMode mode)
+    {
+        _gm = FindObjectOfType<GameManager>();
+        _se = FindObjectOfType<SoundEffects>();
+        currentWord = 0;
+        // Split on single spaces. Doubled or leading spaces produce empty entries, and the display
+        // stops at the first one.
+        splitName = levelName.Split(' ');
+        StartCoroutine(displayName());
+    }
+
+    private string getNextWord()
+    {
+        // An empty string marks the end for displayName.
+        if(currentWord >= splitName.Length)
+        {
+            return string.Empty;
+        }
+        string word = string.Empty;
+        // AllAtOnce still steps one word per call, so the full name is shown once per word, for
+        // example three times for a three-word name.
+        if(displayMode == DisplayMode.AllAtOnce)
+        {
+            word = levelName;
+        }
+        else if(displayMode == DisplayMode.WordByWord)
+        {
+            word = splitName[currentWord];
+        }
+        ++currentWord;
+        return word;
+    }
+
+    private IEnumerator displayName()
+    {
+        yield return new WaitForSecondsUnscaled(delayUntilDisplay);
+        _gm.ToggleCrosshair(false);
+        textBox.gameObject.SetActive(true);
+        for(string word = getNextWord(); word != string.Empty; word = getNextWord())
+        {
+            textBox.text = word;
+            _se.PlayEffect(soundBetweenWords);
+            yield return new WaitForSecondsUnscaled(timeBetweenWords);
+        }
+        textBox.gameObject.SetActive(false);
+        _gm.ToggleCrosshair(true);
+    }
+
+    void OnDestroy()
+    {
+        SceneManager.sceneLoaded -= onLevelLoad;
+    }
+}
