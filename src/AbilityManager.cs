@@ -10,6 +10,16 @@ public class AbilityManager : MonoBehaviour
     {
         // Collected once in Awake, so abilities added later are not found.
         abilities = GetComponents<Ability>();
+        timeSlow = GetAbility<TimeSlowAbility>();
+    }
+
+    void Update()
+    {
+        // "Fire2" switches the time slow on while held and off on release, unless it ran out already.
+        if (Input.GetButtonDown("Fire2"))
+            timeSlow.Activate();
+        else if (Input.GetButtonUp("Fire2") && timeSlow.IsActivated())
+            timeSlow.Deactivate();
     }
 
     public T GetAbility<T>() where T : Ability

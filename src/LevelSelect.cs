@@ -30,9 +30,9 @@ public class LevelSelect : MonoBehaviour
     private void setupButtons()
     {
         buttonsAdded = new Button[levelNames.Count];
-        // Progress is read as a float. A missing key reads 0, giving 1, so "Level 01" and "Level
-        // 02" are playable. A stored 2 unlocks up to "Level 04".
-        int levelCompleted = (int)PlayerPrefs.GetFloat("Level Completed") + 1;
+        // Progress is the count of entries in the saved comma list ("Level1,Level2,"). None gives 1,
+        // so "Level 01" and "Level 02" are playable; two unlock up to "Level 04".
+        int levelCompleted = PlayerPrefs.GetString("Level Completed").Split(',').Length - 1 + 1;
         for (int i = 0; i < levelNames.Count; ++i)
         {
             Button rollButton = Instantiate(buttonPrefab);

@@ -1,0 +1,87 @@
+using System;
+using System.IO;
+using System.Linq;
+using Steamworks;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+/// <summary>
+/// The player's part: loads build scene 0 and runs frames on the commands read from standard input,
+/// one a line, until its end. The log goes to standard output.
+///   wait N                    run N frames
+///   hold INPUT... N           hold axes (Vertical=1, Mouse_X=5), buttons (Fire1) or keys (Escape) for N frames
+///   click NAME                click the active button with that name or label
+///   focus lost | focus back   the window loses or regains focus
+///   overlay open | close      the Steam overlay opens or closes
+///   screen                    print the scene, the active texts and the player's position
+/// </summary>
+public static class Program
+{
+    public static void Main()
+    {
+        Host.PersistentDataPath = Path.Combine(Path.GetTempPath(), "turret-game-example", "saves");
+        Scenes.Register();
+        SceneManager.LoadScene(Scenes.Logos);
+        Host.Step();
+        string line;
+        while ((line = Console.ReadLine()) != null) run(line.Trim());
+    }
+
+    static void frames(int count)
+    {
+        for (int i = 0; i < count; i++) Host.Step();
+    }
+
+    static void run(string line)
+    {
+        string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0 || words[0].StartsWith("#")) return;
+        Console.WriteLine("> " + line);
+        string rest = string.Join(" ", words.Skip(1));
+        switch (words[0])
+        {
+            case "wait": frames(int.Parse(words[1])); break;
+            case "hold":
+                hold(words[1..^1], true);
+                frames(int.Parse(words[^1]));
+                hold(words[1..^1], false);
+                frames(1);
+                break;
+            case "click":
+                Button button = UnityEngine.Object.FindObjectsOfType<Button>()
+                    .FirstOrDefault(b => b.interactable && (b.name == rest || b.GetComponentInChildren<Text>()?.text == rest));
+                if (button) button.onClick.Invoke();
+                else Console.WriteLine("no button " + rest);
+                frames(1);
+                break;
+            case "focus": Host.SetFocus(rest != "lost"); frames(1); break;
+            case "overlay": SteamAPI.PostCallback(new GameOverlayActivated_t { m_bActive = (byte)(rest == "open" ? 1 : 0) }); frames(1); break;
+            case "screen": screen(); break;
+            default: Console.WriteLine("unknown command " + words[0]); break;
+        }
+    }
+
+    static void hold(string[] inputs, bool held)
+    {
+        foreach (string input in inputs.Select(i => i.Replace('_', ' ')))
+        {
+            string[] axis = input.Split('=');
+            if (axis.Length == 2) Host.SetAxis(axis[0], held ? float.Parse(axis[1]) : 0f);
+            else if (Enum.TryParse(input, out KeyCode key)) Host.SetKey(key, held);
+            else Host.SetButton(input, held);
+        }
+    }
+
+    static bool inClosedMenu(Transform t) => t != null && (t.GetComponent<Menu>() is Menu menu && !menu.IsOpen || inClosedMenu(t.parent));
+
+    static void screen()
+    {
+        Console.WriteLine("scene: " + SceneManager.GetActiveScene().name + ", time scale " + Time.timeScale);
+        foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.enabled && t.text != "" && !inClosedMenu(t.transform)))
+            Console.WriteLine($"  {text.name}: {text.text.Replace("\n", " / ")}");
+        foreach (string label in Host.GuiLabels) Console.WriteLine("  " + label);
+        Player player = UnityEngine.Object.FindObjectOfType<Player>();
+        if (player) Console.WriteLine("  player at " + player.transform.position);
+    }
+}

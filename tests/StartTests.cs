@@ -1,0 +1,17 @@
+using System;
+using System.IO;
+using Xunit;
+
+public class StartTests : Play
+{
+    [Fact]
+    public void TheExampleRunsTypedInputFromTheLogosIntoTheMenu()
+    {
+        Console.SetIn(new StringReader("wait 600\nscreen\n"));
+        Program.Main();
+        string output = Log();
+        Assert.Contains("[scene] loaded Assets/Scenes/Logos.unity", output);
+        Assert.Contains("[scene] loaded Assets/Scenes/MainMenu.unity", output);
+        Assert.Contains("% complete", output);
+    }
+}
