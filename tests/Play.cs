@@ -59,3 +59,25 @@ public abstract class Play : IDisposable
     protected static T Find<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
     protected static GameObject Named(string name) => Array.Find(UnityEngine.Object.FindObjectsOfType<Transform>(), t => t.name == name)?.gameObject;
 }
+
+public abstract class LevelPlay : Play
+{
+    protected Player player;
+    protected Rigidbody body;
+
+    protected LevelPlay()
+    {
+        Load(Scenes.Level);
+        Frames(2);
+        player = Find<Player>();
+        body = player.GetComponent<Rigidbody>();
+    }
+
+    protected static Vector3 Pose(string name) => Named(name).transform.position;
+
+    /// <summary>The pitch of a rotation about x, in degrees.</summary>
+    protected static float Pitch(Quaternion q) => 2f * Mathf.Rad2Deg * Mathf.Atan(q.x / q.w);
+
+    protected static T Field<T>(object target, string name) =>
+        (T)target.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(target);
+}

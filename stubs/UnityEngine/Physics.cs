@@ -182,7 +182,9 @@ namespace UnityEngine
             push = Vector3.zero;
             if (depth.x <= 0f || depth.y <= 0f || depth.z <= 0f) return false;
             Vector3 d = a.center - b.center;
-            if (depth.x <= depth.y && depth.x <= depth.z) push = new Vector3(d.x >= 0 ? depth.x : -depth.x, 0, 0);
+            // A shallow overlap from above is a floor, as a rounded foot would slide onto it.
+            if (d.y > 0f && depth.y < 0.05f) push = new Vector3(0, depth.y, 0);
+            else if (depth.x <= depth.y && depth.x <= depth.z) push = new Vector3(d.x >= 0 ? depth.x : -depth.x, 0, 0);
             else if (depth.y <= depth.z) push = new Vector3(0, d.y >= 0 ? depth.y : -depth.y, 0);
             else push = new Vector3(0, 0, d.z >= 0 ? depth.z : -depth.z);
             return true;
