@@ -191,6 +191,7 @@ public static class Scenes
     static void level()
     {
         SceneSwitcher switcher = obj("Scene Switcher").AddComponent<SceneSwitcher>();
+        add<SaveSystem>(obj("Save System"), "loadOnAwake", true);
         obj("Physics Manager").AddComponent<PhysicsManager>();
         GameManager gm = obj("Game Manager").AddComponent<GameManager>();
         obj("Sound Effects").AddComponent<AudioSource>().gameObject.AddComponent<SoundEffects>();

@@ -111,6 +111,7 @@ public class PlayerTests : LevelPlay
     public void TheInvertPrefFlipsThePitch()
     {
         PlayerPrefs.SetFloat("Invert Mouse", -1f);
+        SaveSystem.Instance.SaveSettings();
         Load(Scenes.Level);
         Frames();
         Host.SetAxis("Mouse Y", 10f);
