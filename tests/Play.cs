@@ -56,6 +56,12 @@ public abstract class Play : IDisposable
         Frames();
     }
 
+    protected static T Field<T>(object target, string name) =>
+        (T)target.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(target);
+
+    protected static void Click(string name, Transform within = null) =>
+        Array.Find(within ? within.GetComponentsInChildren<UnityEngine.UI.Button>() : UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Button>(), b => b.name == name).onClick.Invoke();
+
     protected static T Find<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
     protected static GameObject Named(string name) => Array.Find(UnityEngine.Object.FindObjectsOfType<Transform>(), t => t.name == name)?.gameObject;
 }
@@ -77,7 +83,4 @@ public abstract class LevelPlay : Play
 
     /// <summary>The pitch of a rotation about x, in degrees.</summary>
     protected static float Pitch(Quaternion q) => 2f * Mathf.Rad2Deg * Mathf.Atan(q.x / q.w);
-
-    protected static T Field<T>(object target, string name) =>
-        (T)target.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(target);
 }
