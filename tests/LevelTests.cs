@@ -140,4 +140,29 @@ public class LevelTests : Play
         Assert.False(Find<PauseManager>().IsPaused);
         Assert.Equal(1f, Time.timeScale);
     }
+
+    [Theory]
+    [InlineData(3, false, 181, "TutorialLost", true)]
+    [InlineData(3, false, 175, "TutorialLost", false)]
+    [InlineData(6, true, 60, "SpeedRun", true)]
+    public void LevelAchievementsFollowTheirTimeLimits(int buildIndex, bool countDown, int seconds, string achievement, bool unlocked)
+    {
+        Host.Reset();
+        for (int i = 0; i <= buildIndex + 1; i++)
+            Host.RegisterScenes(("Assets/Scenes/Levels/L" + i + ".unity", (System.Action)(() =>
+            {
+                new GameObject("Scene Switcher").AddComponent<SceneSwitcher>();
+                new GameObject("Achievement Manager").AddComponent<AchievementManager>();
+                new GameObject("Level Complete").AddComponent<LevelComplete>();
+                var text = new GameObject("Timer");
+                text.transform.SetParent(new GameObject("Panel").transform);
+                Host.Set(new GameObject("Game Timer").AddComponent<GameTimer>(), "timerDisplay", text.AddComponent<Text>());
+                Host.Set(Find<GameTimer>(), "countDown", countDown);
+            })));
+        new GameObject("Steam Manager").AddComponent<SteamManager>();
+        Load(buildIndex);
+        Frames(seconds * 60);
+        Find<LevelComplete>().CompleteLevel();
+        Assert.Equal(unlocked, achieved(achievement));
+    }
 }

@@ -193,4 +193,36 @@ public class PlayerTests : LevelPlay
         Frames(3);
         Assert.True(ability.IsEnergyFull());
     }
+
+    [Fact]
+    public void AirborneAgainstAPlatformLayerColliderLocksInputUntilLeavingIt()
+    {
+        var wall = new GameObject("Wall");
+        wall.layer = LayerMask.NameToLayer("Platform");
+        wall.transform.position = new Vector3(1.5f, 32f, 0f);
+        wall.AddComponent<BoxCollider>().size = new Vector3(1f, 4f, 10f);
+        player.transform.position = new Vector3(0.4f, 33f, 0f);
+        Host.SetAxis("Horizontal", 1f);
+        bool locked = false;
+        for (int i = 0; i < 20; i++)
+        {
+            Frames();
+            locked |= !Field<bool>(player, "canMove");
+        }
+        Assert.True(locked);
+        Frames(60);
+        Assert.True(player.transform.position.y < 28f);
+        Assert.True(Field<bool>(player, "canMove"));
+    }
+
+    [Fact]
+    public void InSlowMotionTheWalkingForceIsScaled()
+    {
+        Host.SetAxis("Vertical", 1f);
+        Frames(2);
+        Assert.InRange(player.GetAcceleration().z, 9f, 10f);
+        Host.SetButton("Fire2", true);
+        Frames(30);
+        Assert.InRange(player.GetAcceleration().z, 18f, 20f);
+    }
 }

@@ -135,7 +135,6 @@ public class TurretTests : LevelPlay
         Log();
         Frames();
         Assert.True(player == null);
-        Frames();
         Assert.Contains("[scene] loaded Assets/Scenes/Levels/Tutorial.unity", Log());
         Assert.NotNull(Find<Player>());
     }
