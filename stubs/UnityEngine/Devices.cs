@@ -229,7 +229,7 @@ namespace UnityEngine
     public sealed class Material : Object
     {
         readonly Dictionary<int, object> properties = new Dictionary<int, object>();
-        public Shader shader { get; }
+        readonly Shader shader;
         public Vector2 mainTextureOffset { get; set; }
 
         public Material(Shader shader)

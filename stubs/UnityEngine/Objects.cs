@@ -144,7 +144,6 @@ namespace UnityEngine
                 if (awoken && !destroyed && go.activeInHierarchy) Engine.Send(this, value ? "OnEnable" : "OnDisable");
             }
         }
-        public bool isActiveAndEnabled => isEnabled && go.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -172,7 +171,6 @@ namespace UnityEngine
         public Quaternion localRotation { get => localRot; set => localRot = value; }
         public Vector3 localScale { get => localScl; set => localScl = value; }
         public Transform parent { get => parentT; set => SetParent(value); }
-        public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
@@ -189,7 +187,6 @@ namespace UnityEngine
         public Vector3 lossyScale => parentT == null ? localScl : Vector3.Scale(parentT.lossyScale, localScl);
         public Vector3 up => rotation * Vector3.up;
         public Vector3 forward => rotation * Vector3.forward;
-        public Vector3 right => rotation * Vector3.right;
         public Matrix4x4 localToWorldMatrix => default;
 
         public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
