@@ -28,7 +28,8 @@ public static class Scenes
         return g;
     }
 
-    static T add<T>(GameObject g, params object[] fields) where T : Component
+    /// <summary>Adds a component and sets its serialized fields by name, as the inspector does.</summary>
+    public static T Add<T>(GameObject g, params object[] fields) where T : Component
     {
         T c = g.AddComponent<T>();
         for (int i = 0; i < fields.Length; i += 2) Host.Set(c, (string)fields[i], fields[i + 1]);
@@ -101,7 +102,7 @@ public static class Scenes
         obj("Steam Manager").AddComponent<SteamManager>();
         GameObject music = obj("Music");
         music.AddComponent<IgnorePitchChange>();
-        add<SoundManager>(music, "scenesBGM", new[]
+        Add<SoundManager>(music, "scenesBGM", new[]
         {
             new SoundManager.SceneBGM { SceneIndex = MainMenu, BackgroundMusic = clip("Menu Theme"), volume = 0.8f },
             new SoundManager.SceneBGM { SceneIndex = Level, BackgroundMusic = clip("Level Theme"), volume = 0.6f },
@@ -113,25 +114,25 @@ public static class Scenes
         logo.AddComponent<Image>();
         Image cover = ui("Cover", logo.transform.parent).AddComponent<Image>();
         cover.color = new Color(0, 0, 0, 1);
-        add<UIFader>(logo, "cover", cover);
-        add<Logos>(logo, "logos", new[] { art("Studio Logo"), art("Engine Logo") });
+        Add<UIFader>(logo, "cover", cover);
+        Add<Logos>(logo, "logos", new[] { art("Studio Logo"), art("Engine Logo") });
     }
 
     static void mainMenu()
     {
         SceneSwitcher switcher = obj("Scene Switcher").AddComponent<SceneSwitcher>();
-        SaveSystem save = add<SaveSystem>(obj("Save System"), "loadOnAwake", true);
+        SaveSystem save = Add<SaveSystem>(obj("Save System"), "loadOnAwake", true);
         obj("Event System").AddComponent<EventSystem>();
         obj("Main Camera").AddComponent<Camera>();
         FpsDisplayer fps = obj("FPS Displayer").AddComponent<FpsDisplayer>();
         GameManager gm = obj("Game Manager").AddComponent<GameManager>();
         MenuManager manager = obj("Menu Manager").AddComponent<MenuManager>();
         GameObject trailer = obj("Trailer", active: false);
-        add<IdleManager>(obj("Idle Manager"), "trailer", trailer.AddComponent<TrailerPlayer>());
+        Add<IdleManager>(obj("Idle Manager"), "trailer", trailer.AddComponent<TrailerPlayer>());
 
         Transform menus = canvas("Menus").transform;
         Menu main = menu("Main", menus), levels = menu("Levels", menus), options = menu("Options", menus), confirm = menu("Confirm", menus);
-        add<ProgressUI>(ui("Progress", main.transform));
+        Add<ProgressUI>(ui("Progress", main.transform));
         button("Play", main.transform, () => manager.OpenMenu(levels));
         button("Options", main.transform, () => manager.OpenMenu(options));
         button("Intro", main.transform, () => switcher.SwitchScene(Intro));
@@ -142,10 +143,10 @@ public static class Scenes
         Host.Set(tutorial, "sceneName", "Tutorial");
         Host.Set(tutorial, "sceneBuildIndex", Level);
         Host.Set(tutorial, "previewImage", art("Tutorial Preview"));
-        add<MenuLevelUI>(ui("Grid", levels.transform), "menu", levels, "columns", 3, "levels", new[] { tutorial },
+        Add<MenuLevelUI>(ui("Grid", levels.transform), "menu", levels, "columns", 3, "levels", new[] { tutorial },
             "levelButtonPrefab", levelButton, "completeLevelSpriteOverlay", art("Complete Overlay"));
         GameObject list = ui("List", levels.transform);
-        LevelSelect levelSelect = add<LevelSelect>(list, "buttonsParent", list.transform, "buttonPrefab", levelButton, "onButtonClickSound", clip("Click"));
+        LevelSelect levelSelect = Add<LevelSelect>(list, "buttonsParent", list.transform, "buttonPrefab", levelButton, "onButtonClickSound", clip("Click"));
         button("Back", levels.transform, () => manager.OpenMenu(main));
 
         ConfirmationRequiredButton delete = button("Delete Save", main.transform, null).gameObject.AddComponent<ConfirmationRequiredButton>();
@@ -179,19 +180,19 @@ public static class Scenes
         voice.Play();
         Image paused = ui("Paused", canvas("Canvas").transform).AddComponent<Image>();
         label("Hint", paused.transform, "Paused - Space skips the intro");
-        add<CutscenePauseMenu>(obj("Cutscene Pause Menu"), "pauseGraphic", paused, "cutsceneAudio", voice);
+        Add<CutscenePauseMenu>(obj("Cutscene Pause Menu"), "pauseGraphic", paused, "cutsceneAudio", voice);
     }
 
     static void credits()
     {
         obj("Scene Switcher").AddComponent<SceneSwitcher>();
-        add<CreditsScroll>(label("Credits", canvas("Canvas").transform, "Thanks for playing!").gameObject, "creditsTime", 10f);
+        Add<CreditsScroll>(label("Credits", canvas("Canvas").transform, "Thanks for playing!").gameObject, "creditsTime", 10f);
     }
 
     static void level()
     {
         SceneSwitcher switcher = obj("Scene Switcher").AddComponent<SceneSwitcher>();
-        add<SaveSystem>(obj("Save System"), "loadOnAwake", true);
+        Add<SaveSystem>(obj("Save System"), "loadOnAwake", true);
         obj("Physics Manager").AddComponent<PhysicsManager>();
         GameManager gm = obj("Game Manager").AddComponent<GameManager>();
         obj("Sound Effects").AddComponent<AudioSource>().gameObject.AddComponent<SoundEffects>();
@@ -199,7 +200,7 @@ public static class Scenes
         obj("Turret Manager").AddComponent<TurretManager>();
         obj("Achievement Manager").AddComponent<AchievementManager>();
         PauseManager pauseManager = obj("Pause Manager").AddComponent<PauseManager>();
-        add<AbilitySounds>(obj("Ability Sounds"), "timeSlowActivateSound", clip("Slow In"), "timeSlowDeactivateSound", clip("Slow Out"));
+        Add<AbilitySounds>(obj("Ability Sounds"), "timeSlowActivateSound", clip("Slow In"), "timeSlowDeactivateSound", clip("Slow Out"));
 
         box(obj("Ground", null, 0, -0.5f, 10), 40, 1, 60);
         box(obj("Back Wall", null, 0, 2, -6), 20, 4, 1);
@@ -212,38 +213,38 @@ public static class Scenes
         GameObject deathZone = obj("Death Zone", null, 0, -20, 0);
         deathZone.transform.localScale = new Vector3(200, 1, 200);
         deathZone.AddComponent<DeathZone>();
-        add<LevelComplete>(box(obj("Exit", null, 0, 1, 36), 4, 2, 2, true).gameObject, "turretsToDestroy", 1);
+        Add<LevelComplete>(box(obj("Exit", null, 0, 1, 36), 4, 2, 2, true).gameObject, "turretsToDestroy", 1);
 
         GameObject player = obj("Player", null, 0, 1, 0);
         player.AddComponent<Rigidbody>().drag = 1f;
         box(player, 1, 2, 1);
-        add<Health>(player, "maxHealth", 100f);
+        Add<Health>(player, "maxHealth", 100f);
         Player thePlayer = player.AddComponent<Player>();
         TimeSlowAbility timeSlow = player.AddComponent<TimeSlowAbility>();
         player.AddComponent<AbilityManager>();
-        add<PlayerSounds>(player, "wrenchThrowSound", clip("Wrench Throw"), "footStepsSound", clip("Footsteps"),
+        Add<PlayerSounds>(player, "wrenchThrowSound", clip("Wrench Throw"), "footStepsSound", clip("Footsteps"),
             "jumpSound", clip("Jump"), "landSound", clip("Land"), "hitSound", clip("Hit"));
         GameObject cam = obj("Main Camera", player.transform, 0, 0.8f, 0);
         cam.AddComponent<Camera>();
-        add<MouseLook>(cam, "character", player.transform);
-        add<Headbob>(cam, "player", thePlayer);
+        Add<MouseLook>(cam, "character", player.transform);
+        Add<Headbob>(cam, "player", thePlayer);
         GameObject hand = obj("Hand", cam.transform, 0.35f, -0.3f, 0.6f);
-        add<MovingHand>(hand, "amplitude", new Vector3(0.002f, 0.002f, 0), "period", 0.8f, "useSin", true);
+        Add<MovingHand>(hand, "amplitude", new Vector3(0.002f, 0.002f, 0), "period", 0.8f, "useSin", true);
         GameObject wrench = obj("Wrench", hand.transform, 0, 0, 0.4f);
         wrench.AddComponent<Rigidbody>().useGravity = false;
         box(wrench, 0.2f, 0.2f, 0.6f);
-        add<ThrowWrench>(player, "wrench", wrench.AddComponent<Wrench>());
-        add<RotatingMagnets>(obj("Magnets", hand.transform), "pivot", hand.transform);
+        Add<ThrowWrench>(player, "wrench", wrench.AddComponent<Wrench>());
+        Add<RotatingMagnets>(obj("Magnets", hand.transform), "pivot", hand.transform);
 
         GameObject explosion = prefab(obj("Explosion"));
         explosion.AddComponent<MeshRenderer>();
-        add<FadeOutObject>(explosion, "fadeDelay", 0.5f, "fadeTime", 0.5f, "autoReset", false, "selfDestruct", true);
+        Add<FadeOutObject>(explosion, "fadeDelay", 0.5f, "fadeTime", 0.5f, "autoReset", false, "selfDestruct", true);
         GameObject turret = obj("Turret", null, 0, 1, 24);
         box(turret, 2, 2, 2);
         GameObject barrels = obj("Barrels", turret.transform, 0, 0.5f, 0);
-        add<TurretRewrite>(turret, "range", 20f, "fireInterval", 1.5f, "muzzle", obj("Muzzle", turret.transform, 0, 0.5f, 1.5f).transform);
-        add<TurretEffects>(turret, "turnOnSound", clip("Turret On"), "turnOffSound", clip("Turret Off"), "shootSound", clip("Turret Shot"), "turretBarrels", barrels.transform);
-        add<ExplodingObject>(turret, "explodingPrefab", explosion);
+        Add<TurretRewrite>(turret, "range", 20f, "fireInterval", 1.5f, "muzzle", obj("Muzzle", turret.transform, 0, 0.5f, 1.5f).transform);
+        Add<TurretEffects>(turret, "turnOnSound", clip("Turret On"), "turnOffSound", clip("Turret Off"), "shootSound", clip("Turret Shot"), "turretBarrels", barrels.transform);
+        Add<ExplodingObject>(turret, "explodingPrefab", explosion);
         foreach (float x in new[] { -0.3f, 0.3f })
             obj("Laser", barrels.transform, x, 0, 0.5f).AddComponent<Laser>().GetComponent<LineRenderer>().enabled = false;
 
@@ -254,31 +255,31 @@ public static class Scenes
         bulletBody.useGravity = false;
         bulletBody.mass = 0.1f;
         box(bullet, 0.2f, 0.2f, 0.2f);
-        add<BulletHole>(bullet, "bulletHolesPrefabs", new[] { hole });
-        add<BulletPool>(obj("Bullet Pool"), "bulletPrefab", bullet.AddComponent<Bullet>(), "poolSize", 20);
+        Add<BulletHole>(bullet, "bulletHolesPrefabs", new[] { hole });
+        Add<BulletPool>(obj("Bullet Pool"), "bulletPrefab", bullet.AddComponent<Bullet>(), "poolSize", 20);
 
         GameObject hud = canvas("HUD");
         Host.Set(gm, "HUD", hud.GetComponent<Canvas>());
         ui("Crosshair", hud.transform).AddComponent<Crosshair>();
         Text timer = label("Timer", ui("Timer Panel", hud.transform, false).transform, active: false);
-        add<GameTimer>(obj("Game Timer"), "timerDisplay", timer);
-        add<LevelNameView>(obj("Level Name View"), "levelName", "Welcome To The Tutorial", "soundBetweenWords", clip("Word"),
+        Add<GameTimer>(obj("Game Timer"), "timerDisplay", timer);
+        Add<LevelNameView>(obj("Level Name View"), "levelName", "Welcome To The Tutorial", "soundBetweenWords", clip("Word"),
             "textBox", label("Level Name", hud.transform, active: false));
         Image energy = ui("Energy", hud.transform).AddComponent<Image>();
-        add<TimeSlowUI>(energy.gameObject, "timeSlowAbility", timeSlow, "energyImage", energy);
+        Add<TimeSlowUI>(energy.gameObject, "timeSlowAbility", timeSlow, "energyImage", energy);
         Image overlay = ui("Slow Overlay", hud.transform, false).AddComponent<Image>();
         overlay.color = new Color(0.2f, 0.4f, 1f, 0.4f);
-        add<TimeSlowView>(obj("Time Slow View", hud.transform), "timeSlowAbility", timeSlow, "overlayImage", overlay);
+        Add<TimeSlowView>(obj("Time Slow View", hud.transform), "timeSlowAbility", timeSlow, "overlayImage", overlay);
         GameObject blood = ui("Blood", hud.transform);
-        add<BloodSplash>(blood, "bloodImages", new[] { prefab(ui("Blood Splash", null)).AddComponent<Image>() },
+        Add<BloodSplash>(blood, "bloodImages", new[] { prefab(ui("Blood Splash", null)).AddComponent<Image>() },
             "health", player.GetComponent<Health>(), "bloodCanvas", blood.AddComponent<Canvas>());
-        add<TurretManagerUI>(obj("Turret Manager UI", hud.transform), "killText", label("Kills", ui("Kills Panel", hud.transform, false).transform),
+        Add<TurretManagerUI>(obj("Turret Manager UI", hud.transform), "killText", label("Kills", ui("Kills Panel", hud.transform, false).transform),
             "totalText", label("Total", hud.transform));
-        add<LevelCompleteUI>(obj("Level Complete UI", hud.transform), "winText", label("Win", hud.transform, active: false));
-        add<TurretAchievementUI>(obj("Turret Achievement UI", hud.transform), "image", ui("Trophy", hud.transform).AddComponent<Image>(),
+        Add<LevelCompleteUI>(obj("Level Complete UI", hud.transform), "winText", label("Win", hud.transform, active: false));
+        Add<TurretAchievementUI>(obj("Turret Achievement UI", hud.transform), "image", ui("Trophy", hud.transform).AddComponent<Image>(),
             "icon", art("Turret Trophy"), "textfield", label("Achievement", hud.transform), "text", "All turrets down!");
         Text tip = label("Tip", obj("Tips", active: false).transform, "Fire1 throws the wrench, Fire2 slows time");
-        add<TutorialUITrigger>(box(obj("Tip Zone", null, 0, 1, 4), 4, 2, 2, true).gameObject, "sourceText", tip,
+        Add<TutorialUITrigger>(box(obj("Tip Zone", null, 0, 1, 4), 4, 2, 2, true).gameObject, "sourceText", tip,
             "destinationText", label("Tutorial Text", hud.transform, active: false));
 
         GameObject pause = ui("Pause Menu", canvas("Pause Canvas").transform);

@@ -7,13 +7,6 @@ using Xunit;
 
 public class PropTests : Play
 {
-    static T add<T>(GameObject g, params object[] fields) where T : Component
-    {
-        T c = g.AddComponent<T>();
-        for (int i = 0; i < fields.Length; i += 2) Host.Set(c, (string)fields[i], fields[i + 1]);
-        return c;
-    }
-
     [Fact]
     public void ABuildingIsStackedFromItsBlocksWithARoof()
     {
@@ -24,7 +17,7 @@ public class PropTests : Play
         Host.MakePrefab(roof);
         var bottom = new GameObject("Bottom");
         bottom.AddComponent<BoxCollider>().size = new Vector3(2, 1, 2);
-        add<Buildingcreation>(bottom, "topBlock", roof, "numberOfMiddleBlocks", 2, "middleBlocks", new[] { block });
+        Scenes.Add<Buildingcreation>(bottom, "topBlock", roof, "numberOfMiddleBlocks", 2, "middleBlocks", new[] { block });
         Frames();
         Transform building = bottom.transform.parent;
         Assert.Equal("Building", building.name);
@@ -40,7 +33,7 @@ public class PropTests : Play
         var kept = new GameObject("Kept");
         kept.transform.SetParent(faded.transform);
         Renderer keptRenderer = kept.AddComponent<MeshRenderer>();
-        FadeOutObject fade = add<FadeOutObject>(faded, "fadeDelay", 1f, "fadeTime", 1f, "autoReset", false, "excludeList", new List<Renderer> { keptRenderer });
+        FadeOutObject fade = Scenes.Add<FadeOutObject>(faded, "fadeDelay", 1f, "fadeTime", 1f, "autoReset", false, "excludeList", new List<Renderer> { keptRenderer });
         int completed = 0;
         fade.OnFadeComplete += () => completed++;
         Frames(90);
@@ -60,7 +53,7 @@ public class PropTests : Play
     public void RotationMotionAndTextureScrollGoPerSecond()
     {
         var prop = new GameObject("Prop");
-        add<Rotator>(prop, "rotationSpeed", 90f);
+        Scenes.Add<Rotator>(prop, "rotationSpeed", 90f);
         prop.AddComponent<Move>();
         prop.AddComponent<MeshRenderer>();
         prop.AddComponent<PNP>();
@@ -115,7 +108,7 @@ public class PropTests : Play
     [Fact]
     public void InfoJoinsItsLinesAndMaterialFactoryKeepsOneMaterialPerShader()
     {
-        Info info = add<Info>(new GameObject("Sign"), "info", new[] { "Health = health", "Speed" });
+        Info info = Scenes.Add<Info>(new GameObject("Sign"), "info", new[] { "Health = health", "Speed" });
         Assert.Equal("Health = health\nSpeed\n", info.GetInfoText());
 
         var factory = new MaterialFactory();
