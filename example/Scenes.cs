@@ -1,7 +1,9 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 /// <summary>
@@ -10,13 +12,16 @@ using UnityEngine.UI;
 /// </summary>
 public static class Scenes
 {
-    public const int Logos = 0, MainMenu = 1, Intro = 2, Level = 3, Credits = 4;
+    public const int Logos = 0, MainMenu = 1, Intro = 2, Tutorial = 3, GoingUp = 4, NoParking = 5, Credits = 6;
+    static readonly int[] levelIndices = { Tutorial, GoingUp, NoParking };
 
     public static void Register() => Host.RegisterScenes(
         ("Assets/Scenes/Logos.unity", logos),
         ("Assets/Scenes/MainMenu.unity", mainMenu),
         ("Assets/Scenes/Intro.unity", intro),
-        ("Assets/Scenes/Levels/Tutorial.unity", level),
+        ("Assets/Scenes/Levels/Tutorial.unity", () => level("Welcome To The Tutorial")),
+        ("Assets/Scenes/Levels/GoingUp.unity", () => level("Going Up")),
+        ("Assets/Scenes/Levels/NoParking.unity", () => level("No Parking")),
         ("Assets/Scenes/Credits.unity", credits));
 
     static GameObject obj(string name, Transform parent = null, float x = 0, float y = 0, float z = 0, bool active = true)
@@ -102,12 +107,11 @@ public static class Scenes
         obj("Steam Manager").AddComponent<SteamManager>();
         GameObject music = obj("Music");
         music.AddComponent<IgnorePitchChange>();
-        Add<SoundManager>(music, "scenesBGM", new[]
-        {
-            new SoundManager.SceneBGM { SceneIndex = MainMenu, BackgroundMusic = clip("Menu Theme"), volume = 0.8f },
-            new SoundManager.SceneBGM { SceneIndex = Level, BackgroundMusic = clip("Level Theme"), volume = 0.6f },
-            new SoundManager.SceneBGM { SceneIndex = Credits, BackgroundMusic = clip("Credits Theme"), volume = -1f },
-        });
+        AudioClip levelTheme = clip("Level Theme");
+        Add<SoundManager>(music, "scenesBGM", levelIndices
+            .Select(index => new SoundManager.SceneBGM { SceneIndex = index, BackgroundMusic = levelTheme, volume = 0.6f })
+            .Append(new SoundManager.SceneBGM { SceneIndex = MainMenu, BackgroundMusic = clip("Menu Theme"), volume = 0.8f })
+            .Append(new SoundManager.SceneBGM { SceneIndex = Credits, BackgroundMusic = clip("Credits Theme"), volume = -1f }).ToArray());
         music.AddComponent<DontDestroyOnLoad>();
         obj("Scene Switcher").AddComponent<SceneSwitcher>();
         GameObject logo = ui("Logo", canvas("Canvas").transform);
@@ -139,11 +143,16 @@ public static class Scenes
         button("Credits", main.transform, () => switcher.SwitchScene(Credits));
 
         Button levelButton = prefab(button("Level Button", null, null).gameObject).GetComponent<Button>();
-        MenuLevel tutorial = ScriptableObject.CreateInstance<MenuLevel>();
-        Host.Set(tutorial, "sceneName", "Tutorial");
-        Host.Set(tutorial, "sceneBuildIndex", Level);
-        Host.Set(tutorial, "previewImage", art("Tutorial Preview"));
-        Add<MenuLevelUI>(ui("Grid", levels.transform), "menu", levels, "columns", 3, "levels", new[] { tutorial },
+        MenuLevel[] grid = levelIndices.Select(index =>
+        {
+            MenuLevel level = ScriptableObject.CreateInstance<MenuLevel>();
+            string name = System.IO.Path.GetFileNameWithoutExtension(SceneUtility.GetScenePathByBuildIndex(index));
+            Host.Set(level, "sceneName", name);
+            Host.Set(level, "sceneBuildIndex", index);
+            Host.Set(level, "previewImage", art(name + " Preview"));
+            return level;
+        }).ToArray();
+        Add<MenuLevelUI>(ui("Grid", levels.transform), "menu", levels, "columns", 3, "levels", grid,
             "levelButtonPrefab", levelButton, "completeLevelSpriteOverlay", art("Complete Overlay"));
         GameObject list = ui("List", levels.transform);
         LevelSelect levelSelect = Add<LevelSelect>(list, "buttonsParent", list.transform, "buttonPrefab", levelButton, "onButtonClickSound", clip("Click"));
@@ -189,7 +198,7 @@ public static class Scenes
         Add<CreditsScroll>(label("Credits", canvas("Canvas").transform, "Thanks for playing!").gameObject, "creditsTime", 10f);
     }
 
-    static void level()
+    static void level(string levelName)
     {
         SceneSwitcher switcher = obj("Scene Switcher").AddComponent<SceneSwitcher>();
         Add<SaveSystem>(obj("Save System"), "loadOnAwake", true);
@@ -263,7 +272,7 @@ public static class Scenes
         ui("Crosshair", hud.transform).AddComponent<Crosshair>();
         Text timer = label("Timer", ui("Timer Panel", hud.transform, false).transform, active: false);
         Add<GameTimer>(obj("Game Timer"), "timerDisplay", timer);
-        Add<LevelNameView>(obj("Level Name View"), "levelName", "Welcome To The Tutorial", "soundBetweenWords", clip("Word"),
+        Add<LevelNameView>(obj("Level Name View"), "levelName", levelName, "soundBetweenWords", clip("Word"),
             "textBox", label("Level Name", hud.transform, active: false));
         Image energy = ui("Energy", hud.transform).AddComponent<Image>();
         Add<TimeSlowUI>(energy.gameObject, "timeSlowAbility", timeSlow, "energyImage", energy);

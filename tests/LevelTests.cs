@@ -13,14 +13,14 @@ public class LevelTests : Play
     static void withSteam()
     {
         new GameObject("Steam Manager").AddComponent<SteamManager>();
-        Load(Scenes.Level);
+        Load(Scenes.Tutorial);
         Frames(2);
     }
 
     [Fact]
     public void TheLevelNameShowsWordByWordAndTheTimerCounts()
     {
-        Load(Scenes.Level);
+        Load(Scenes.Tutorial);
         Frames(31);
         GameObject name = Named("Level Name");
         Assert.Equal("Welcome", name.GetComponent<Text>().text);
@@ -37,7 +37,7 @@ public class LevelTests : Play
     [Fact]
     public void TheExitCompletesTheLevelOnceEnoughTurretsAreDownSavesItAndLoadsTheNextScene()
     {
-        Load(Scenes.Level);
+        Load(Scenes.Tutorial);
         Frames(120);
         Player player = Find<Player>();
         player.transform.position = new Vector3(0, 1, 36);
@@ -56,9 +56,9 @@ public class LevelTests : Play
         string saved = File.ReadAllText(Path.Combine(saves, "save.dat"));
         Assert.DoesNotContain("Tutorial", saved);
         Assert.True(File.Exists(Path.Combine(saves, "settings.dat")));
-        Assert.Equal(Scenes.Level, SceneManager.GetActiveScene().buildIndex);
+        Assert.Equal(Scenes.Tutorial, SceneManager.GetActiveScene().buildIndex);
         Frames(15);
-        Assert.Equal(Scenes.Credits, SceneManager.GetActiveScene().buildIndex);
+        Assert.Equal(Scenes.GoingUp, SceneManager.GetActiveScene().buildIndex);
     }
 
     [Fact]
@@ -85,7 +85,7 @@ public class LevelTests : Play
         Find<LevelComplete>().CompleteLevel();
         Assert.True(achieved("Tutorial"));
         Assert.False(achieved("TutorialLost"));
-        Load(Scenes.Level);
+        Load(Scenes.Tutorial);
         Find<Player>().GetComponent<Health>().TakeDamage(100f);
         Assert.True(achieved("TutorialDeath"));
     }
@@ -93,7 +93,7 @@ public class LevelTests : Play
     [Fact]
     public void WithoutSteamNothingIsUnlocked()
     {
-        Load(Scenes.Level);
+        Load(Scenes.Tutorial);
         Find<TurretRewrite>().SelfDestruct();
         Find<LevelComplete>().CompleteLevel();
         SteamAPI.Init();

@@ -14,14 +14,14 @@ public class MenuTests : Play
 
     static void finishTheLevel()
     {
-        Load(Scenes.Level);
+        Load(Scenes.Tutorial);
         Find<LevelComplete>().CompleteLevel();
     }
 
     [Fact]
     public void PauseStopsTimeReleasesTheCursorShowsTheMenuAndHoldsThePlayer()
     {
-        Load(Scenes.Level);
+        Load(Scenes.Tutorial);
         Frames(2);
         PauseManager pause = Find<PauseManager>();
         GameObject pauseMenu = Field<PauseMenu>(pause, "pauseMenu").gameObject;
@@ -61,7 +61,7 @@ public class MenuTests : Play
         Assert.NotNull(Named("Paused"));
         Host.SetKey(KeyCode.Space, true);
         Frames(70);
-        Assert.Equal(Scenes.Level, SceneManager.GetActiveScene().buildIndex);
+        Assert.Equal(Scenes.Tutorial, SceneManager.GetActiveScene().buildIndex);
     }
 
     [Fact]
@@ -94,7 +94,7 @@ public class MenuTests : Play
         finishTheLevel();
         Load(Scenes.MainMenu);
         Frames(2);
-        Assert.Equal("100% complete", Named("Progress").GetComponent<Text>().text);
+        Assert.Equal("33% complete", Named("Progress").GetComponent<Text>().text);
         Button grid = Named("Level Button(Clone)").GetComponent<Button>();
         Assert.Equal("Tutorial", grid.GetComponentInChildren<Text>().text);
         Assert.Equal("Tutorial Preview", grid.GetComponent<Image>().sprite.name);
@@ -105,11 +105,11 @@ public class MenuTests : Play
         Click("Level 01: Tutorial");
         Assert.Contains("[sound] Menu Manager: plays Click", Log());
         Frames();
-        Assert.Equal(Scenes.Level, SceneManager.GetActiveScene().buildIndex);
+        Assert.Equal(Scenes.Tutorial, SceneManager.GetActiveScene().buildIndex);
         Load(Scenes.MainMenu);
         Named("Level Button(Clone)").GetComponent<Button>().onClick.Invoke();
         Frames();
-        Assert.Equal(Scenes.Level, SceneManager.GetActiveScene().buildIndex);
+        Assert.Equal(Scenes.Tutorial, SceneManager.GetActiveScene().buildIndex);
     }
 
     [Theory]
@@ -201,7 +201,7 @@ public class MenuTests : Play
     [Fact]
     public void TheHudCanBeHidden()
     {
-        Load(Scenes.Level);
+        Load(Scenes.Tutorial);
         Hold("Pause");
         Named("Show HUD").GetComponent<Toggle>().isOn = false;
         Assert.Null(Named("HUD"));
@@ -250,7 +250,7 @@ public class MenuTests : Play
         Load(Scenes.Logos);
         Assert.Single(Object.FindObjectsOfType<SoundManager>());
         Assert.Same(music, Named("Music").GetComponent<AudioSource>());
-        Load(Scenes.Level);
+        Load(Scenes.Tutorial);
         Assert.Equal(("Level Theme", 0.6f), (music.clip.name, music.volume));
     }
 }

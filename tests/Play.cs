@@ -73,7 +73,7 @@ public abstract class LevelPlay : Play
 
     protected LevelPlay()
     {
-        Load(Scenes.Level);
+        Load(Scenes.Tutorial);
         Frames(2);
         player = Find<Player>();
         body = player.GetComponent<Rigidbody>();

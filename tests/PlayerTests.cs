@@ -112,7 +112,7 @@ public class PlayerTests : LevelPlay
     {
         PlayerPrefs.SetFloat("Invert Mouse", -1f);
         SaveSystem.Instance.SaveSettings();
-        Load(Scenes.Level);
+        Load(Scenes.Tutorial);
         Frames();
         Host.SetAxis("Mouse Y", 10f);
         Frames();
@@ -126,7 +126,7 @@ public class PlayerTests : LevelPlay
         var music = new GameObject("Music").AddComponent<AudioSource>();
         music.gameObject.AddComponent<IgnorePitchChange>();
         Object.DontDestroyOnLoad(music.gameObject);
-        Load(Scenes.Level);
+        Load(Scenes.Tutorial);
         Frames();
         player = Find<Player>();
         body = player.GetComponent<Rigidbody>();

@@ -89,7 +89,7 @@ public class PropTests : Play
     [Fact]
     public void ATutorialTriggerShowsItsTextForAWhileAndHidesItOnExit()
     {
-        Load(Scenes.Level);
+        Load(Scenes.Tutorial);
         Player player = Find<Player>();
         player.transform.position = new Vector3(0, 1, 4);
         Frames(3);

@@ -11,7 +11,7 @@ public class SaveTests : Play
     [Fact]
     public void SavedLinesAreEncryptedAndLoadOnAwakeReadsThemBackWithTheVolume()
     {
-        Load(Scenes.Level);
+        Load(Scenes.Tutorial);
         AudioListener.volume = 0.3f;
         PlayerPrefs.SetFloat(SaveSystem.PLAYER_PREFS_INVERT_MOUSE, -1f);
         SaveSystem.Instance.SaveSettings();
@@ -54,7 +54,7 @@ public class SaveTests : Play
     [Fact]
     public void SaveGameAddsTheSceneOnceAndDropsDuplicates()
     {
-        Load(Scenes.Level);
+        Load(Scenes.Tutorial);
         PlayerPrefs.SetString(SaveSystem.PLAYER_PREFS_LEVEL_COMPLETED, "Tutorial,Intro,Tutorial,");
         SaveSystem.Instance.SaveGame();
         SaveSystem.Instance.LoadGame();
