@@ -3,7 +3,6 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 /// <summary>
@@ -143,12 +142,11 @@ public static class Scenes
         button("Credits", main.transform, () => switcher.SwitchScene(Credits));
 
         Button levelButton = prefab(button("Level Button", null, null).gameObject).GetComponent<Button>();
-        MenuLevel[] grid = levelIndices.Select(index =>
+        MenuLevel[] grid = SceneFetcher.GetSceneNames("Assets/Scenes/Levels").Select((name, i) =>
         {
             MenuLevel level = ScriptableObject.CreateInstance<MenuLevel>();
-            string name = System.IO.Path.GetFileNameWithoutExtension(SceneUtility.GetScenePathByBuildIndex(index));
             Host.Set(level, "sceneName", name);
-            Host.Set(level, "sceneBuildIndex", index);
+            Host.Set(level, "sceneBuildIndex", Tutorial + i);
             Host.Set(level, "previewImage", art(name + " Preview"));
             return level;
         }).ToArray();
