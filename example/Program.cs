@@ -115,6 +115,6 @@ public static class Program
                 + (UnityEngine.Object.FindObjectOfType<Crosshair>() ? "shown" : "hidden"));
         }
         if (Camera.main)
-            Console.WriteLine($"  camera pitch {Math.Asin(Camera.main.transform.forward.y) * 180 / Math.PI:0}°, field of view {Camera.main.fieldOfView:0}°");
+            Console.WriteLine($"  camera pitch {Math.Asin(Math.Clamp(Camera.main.transform.forward.y, -1f, 1f)) * 180 / Math.PI:0}°, field of view {Camera.main.fieldOfView:0}°");
     }
 }

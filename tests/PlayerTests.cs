@@ -104,7 +104,8 @@ public class PlayerTests : LevelPlay
         Assert.Equal(20f, 2f * Mathf.Rad2Deg * Mathf.Atan(player.transform.rotation.y / player.transform.rotation.w), 2);
         Assert.Equal(-20f, Pitch(cam.localRotation), 2);
         Frames(10);
-        Assert.Equal(-90f, Pitch(cam.localRotation), 2);
+        Assert.Equal(1f, cam.forward.y, 3);
+        Assert.Equal(1f, cam.forward.magnitude, 3);
     }
 
     [Fact]

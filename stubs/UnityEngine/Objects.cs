@@ -168,7 +168,7 @@ namespace UnityEngine
         internal Vector3 localScl = Vector3.one;
 
         public Vector3 localPosition { get => localPos; set => localPos = value; }
-        public Quaternion localRotation { get => localRot; set => localRot = value; }
+        public Quaternion localRotation { get => localRot; set => localRot = Quaternion.Normalize(value); }
         public Vector3 localScale { get => localScl; set => localScl = value; }
         public Transform parent { get => parentT; set => SetParent(value); }
         public Transform GetChild(int index) => children[index];
@@ -182,7 +182,7 @@ namespace UnityEngine
         public Quaternion rotation
         {
             get => parentT == null ? localRot : parentT.rotation * localRot;
-            set => localRot = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value;
+            set => localRot = Quaternion.Normalize(parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value);
         }
         public Vector3 lossyScale => parentT == null ? localScl : Vector3.Scale(parentT.lossyScale, localScl);
         public Vector3 up => rotation * Vector3.up;
