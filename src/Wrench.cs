@@ -64,8 +64,9 @@ public class Wrench : MonoBehaviour
             return;
         }
 
-        transform.position = Vector3.MoveTowards(transform.position, hand.TransformPoint(handPosition), returnSpeed * Time.deltaTime);
-        if (transform.position == hand.TransformPoint(handPosition))
+        Vector3 target = hand.TransformPoint(handPosition);
+        transform.position = Vector3.MoveTowards(transform.position, target, returnSpeed * Time.deltaTime);
+        if (transform.position == target)
         {
             hold();
             if (OnReposition != null)
