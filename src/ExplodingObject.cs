@@ -54,9 +54,9 @@ public class ExplodingObject : MonoBehaviour
     {
         foreach (var t in objectsToSave)
         {
-            // Only objects that are still alive and sit somewhere under this transform are
+            // Only objects that are still alive and sit somewhere under what is destroyed are
             // detached.
-            if (t && t.IsChildOf(transform))
+            if (t && t.IsChildOf(destroySelf || !objectToDestroy ? transform : objectToDestroy.transform))
             {
                 t.SetParent(null);
             }

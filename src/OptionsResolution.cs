@@ -69,8 +69,9 @@ public class OptionsResolution : MonoBehaviour
             return;
         }
         lastValue = dropdown.value;
-        int width = Screen.resolutions[index].width;
-        int height = Screen.resolutions[index].height;
+        // In windowed mode the one listed entry is the current window size.
+        int width = Screen.fullScreen ? Screen.resolutions[index].width : Screen.width;
+        int height = Screen.fullScreen ? Screen.resolutions[index].height : Screen.height;
         Screen.SetResolution(width, height, Screen.fullScreen);
     }
 }

@@ -125,7 +125,7 @@ public class Player : MonoBehaviour {
 	{
 		Ray groundRay = new Ray(transform.position, -transform.up);
 		// Sphere of radius 0.75 cast from the centre, reaching 0.14 past the collider's bottom.
-		bool isGrounded = Physics.SphereCast(groundRay, 0.75f, halfHeight + 0.14f);
+		bool isGrounded = Physics.SphereCast(groundRay, 0.75f, halfHeight - 0.75f + 0.14f);
 
         // Raised So There is a little bit of gap To help jumping
 

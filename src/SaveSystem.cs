@@ -139,11 +139,10 @@ public class SaveSystem : SingletonBehaviour<SaveSystem>
                 }
             }
 
-            // An empty file resets both the game and the settings prefs, whichever file was being
-            // loaded.
+            // An empty file resets the prefs of the file being loaded only.
             if (emptyFile)
             {
-                setDefaults();
+                if (fileName == gameSaveFileName) setDefaultsGame(); else setDefaultsSettings();
             }
 
             streamReader.Close();

@@ -8,6 +8,7 @@ public class TimeSlowView : MonoBehaviour
 	[SerializeField] Image overlayImage;
 
 	float originalAlpha;
+	Coroutine fade;
 
 	[SerializeField] float overlayFadeTime = 0.5f;
 
@@ -34,7 +35,9 @@ public class TimeSlowView : MonoBehaviour
 	}
 
 	void toggleOverlay(bool active){
-		StartCoroutine(fadeOverlay(active));
+		// A fade still running is stopped, so it cannot override the new one.
+		if(fade != null) StopCoroutine(fade);
+		fade = StartCoroutine(fadeOverlay(active));
 	}
 
 	IEnumerator fadeOverlay(bool active){
@@ -53,6 +56,7 @@ public class TimeSlowView : MonoBehaviour
 					yield return 0;
 				}
 			}
+			overlayImage.color = new Color(c.r, c.g, c.b, to);
 			if(!active) overlayImage.gameObject.SetActive(false);
 		}
 	}

@@ -117,6 +117,7 @@ public class TurretEffects : MonoBehaviour
             yield return 0;
         }
         turretBarrels.localPosition = barrelsStart;
+        previousRecoilAnim = null;
         turret.ShootBullet();
     }
 }

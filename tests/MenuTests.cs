@@ -192,10 +192,11 @@ public class MenuTests : Play
         Assert.Equal((1280, 720, true), (Screen.width, Screen.height, Screen.fullScreen));
         dropdown.value = 0;
         Assert.Equal(1, dropdown.value);
-        Screen.fullScreen = false;
+        Screen.SetResolution(1600, 900, false);
         dropdown.GetComponent<OptionsResolution>().RefreshResolutions();
-        Assert.Equal(new[] { "Choose Resolution", "1280 x 720 @ 60Hz" }, dropdown.options.Select(o => o.text));
+        Assert.Equal(new[] { "Choose Resolution", "1600 x 900 @ 60Hz" }, dropdown.options.Select(o => o.text));
         Assert.Equal(1, dropdown.value);
+        Assert.Equal((1600, 900, false), (Screen.width, Screen.height, Screen.fullScreen));
     }
 
     [Fact]

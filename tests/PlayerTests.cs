@@ -34,9 +34,11 @@ public class PlayerTests : LevelPlay
         int jumps = 0, landings = 0;
         player.OnJump += () => { jumps++; jumpSpeed = body.velocity.y; };
         player.OnLand += () => landings++;
-        Hold("Jump", 2);
+        Hold("Jump", 6);
         Assert.True(jumps >= 1);
         Assert.Equal(7f, jumpSpeed);
+        Assert.True(player.transform.position.y > 1.5f);
+        Assert.False(player.IsGrounded());
         Frames(15);
         Assert.False(player.IsGrounded());
         int jumpsInTheAir = jumps;
@@ -156,6 +158,13 @@ public class PlayerTests : LevelPlay
         Assert.Equal((1f, 0.02f, 1f), (Time.timeScale, Time.fixedDeltaTime, effects.pitch));
         Assert.False(overlay.activeSelf);
         Assert.Contains("plays Slow Out", Log());
+
+        Hold("Fire2", 2);
+        Frames(5);
+        Host.SetButton("Fire2", true);
+        Frames(60);
+        Assert.True(overlay.activeSelf);
+        Assert.Equal(0.4f, overlay.GetComponent<Image>().color.a, 1);
     }
 
     [Fact]

@@ -46,6 +46,8 @@ public class SaveTests : Play
         Assert.False(File.Exists(file("settings.dat")));
         Assert.Equal(1f, PlayerPrefs.GetFloat(SaveSystem.PLAYER_PREFS_VOLUME));
         save.SaveGame();
+        save.LoadAll();
+        Assert.Equal("MainMenu,", PlayerPrefs.GetString(SaveSystem.PLAYER_PREFS_LEVEL_COMPLETED));
         save.DeleteAll();
         Assert.False(Directory.Exists(saves));
         Assert.Equal("", PlayerPrefs.GetString(SaveSystem.PLAYER_PREFS_LEVEL_COMPLETED));
