@@ -209,6 +209,11 @@ public class AchievementManager : MonoBehaviour
         {
             levelComplete.OnLevelComplete -= onLevelComplete;
         }
+
+        if (playerHealth)
+        {
+            playerHealth.OnHealthEmpty -= onPlayerDeath;
+        }
     }
 
     /// <summary>

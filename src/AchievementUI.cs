@@ -66,7 +66,7 @@ public class AchievementUI : MonoBehaviour
         if(image && textfield)
         {
             // The crosshair stays hidden until the very end of the pop-up.
-            _gm.ToggleCrosshair(false);
+            if (_gm) _gm.ToggleCrosshair(false);
 
             image.sprite = icon;
             textfield.text = text;
@@ -108,7 +108,7 @@ public class AchievementUI : MonoBehaviour
 
             image.enabled = false;
             textfield.enabled = false;
-            _gm.ToggleCrosshair(true);
+            if (_gm) _gm.ToggleCrosshair(true);
         }
     }
 }

@@ -16,6 +16,7 @@ public class BulletPool : MonoBehaviour
     #endregion
 
     List<Bullet> bullets;
+    Dictionary<Bullet, Coroutine> rentals = new Dictionary<Bullet, Coroutine>();
 
     private void Start()
     {
@@ -44,8 +45,10 @@ public class BulletPool : MonoBehaviour
         bullets.RemoveAt(0);
         bullets.Add(bullet);
 
-        // Disable after X sec.
-        StartCoroutine(rentBullet(bullet));
+        // Disable after X sec. The timer of the bullet's previous rental is stopped first.
+        if (rentals.ContainsKey(bullet))
+            StopCoroutine(rentals[bullet]);
+        rentals[bullet] = StartCoroutine(rentBullet(bullet));
 
         return bullet;
     }

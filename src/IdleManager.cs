@@ -73,7 +73,7 @@ public class IdleManager : MonoBehaviour {
         reset();
     }
 
-    private void OnDisable() {
+    private void OnDestroy() {
         if (trailer) {
             trailer.OnMovieComplete -= onTrailerComplete;
         }

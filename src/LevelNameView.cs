@@ -37,9 +37,9 @@ public class LevelNameView : MonoBehaviour
         _gm = FindObjectOfType<GameManager>();
         _se = FindObjectOfType<SoundEffects>();
         currentWord = 0;
-        // Split on single spaces. Doubled or leading spaces produce empty entries, and the display
-        // stops at the first one.
-        splitName = levelName.Split(' ');
+        // Split on spaces. Doubled or leading spaces give no empty entries, as an empty entry
+        // would end the display.
+        splitName = levelName.Split(new[] { ' ' }, System.StringSplitOptions.RemoveEmptyEntries);
         StartCoroutine(displayName());
     }
 
@@ -51,11 +51,11 @@ public class LevelNameView : MonoBehaviour
             return string.Empty;
         }
         string word = string.Empty;
-        // AllAtOnce still steps one word per call, so the full name is shown once per word, for
-        // example three times for a three-word name.
+        // AllAtOnce shows the full name once: it steps past every word.
         if(displayMode == DisplayMode.AllAtOnce)
         {
             word = levelName;
+            currentWord = splitName.Length - 1;
         }
         else if(displayMode == DisplayMode.WordByWord)
         {

@@ -22,7 +22,7 @@ public class MouseLook : MonoBehaviour
 
     void Start()
     {
-        m_CharacterTargetRot = character.localRotation;
+        m_CharacterTargetRot = character.rotation;
         m_CameraTargetRot = transform.localRotation;
         SetCursorLock(true);
         // Stored as a float and truncated; it multiplies vertical input, so 1 (the default) keeps

@@ -83,5 +83,6 @@ public class MovingHand : MonoBehaviour {
             increaseFactor += 0.003f;
             yield return null;
         }
+        transform.localPosition = end;
     }
 }

@@ -44,7 +44,7 @@ public class TurretManagerUI : MonoBehaviour
         }
     }
 
-    void OnDestroy()
+    void OnDisable()
     {
         // The cast skips Unity's overloaded null check, so unsubscribing still happens after the
         // manager object is destroyed.

@@ -25,6 +25,8 @@ public class TutorialUITrigger : MonoBehaviour
     {
         if(c.gameObject.GetComponent<Player>())
         {
+            // Stops a pending hide, so it cannot clear the message shown again.
+            if(currentRoutine != null) StopCoroutine(currentRoutine);
             currentRoutine = StartCoroutine(displayMessage());
         }
 
@@ -37,7 +39,7 @@ public class TutorialUITrigger : MonoBehaviour
             if(currentRoutine != null) StopCoroutine(currentRoutine);
             // Hides only while the text is still this trigger's own, so leaving does not clear a
             // message another trigger has set.
-            if (destinationText.text == sourceText.text) StartCoroutine(hideMessage());
+            if (destinationText.text == sourceText.text) currentRoutine = StartCoroutine(hideMessage());
         }
     }
 
