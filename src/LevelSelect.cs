@@ -30,29 +30,29 @@ public class LevelSelect : MonoBehaviour
     private void setupButtons()
     {
         buttonsAdded = new Button[levelNames.Count];
-        // Progress is the count of entries in the saved comma list ("Level1,Level2,"). None gives 1,
-        // so "Level 01" and "Level 02" are playable; two unlock up to "Level 04".
-        int levelCompleted = PlayerPrefs.GetString("Level Completed").Split(',').Length - 1 + 1;
+        // The saved comma list ("Level1,Level2,") splits into one part more than its entries, so
+        // none gives 1 and "Level 01" and "Level 02" are playable; two unlock up to "Level 04".
+        int levelCompleted = PlayerPrefs.GetString("Level Completed").Split(',').Length;
         for (int i = 0; i < levelNames.Count; ++i)
         {
-            Button rollButton = Instantiate(buttonPrefab);
-            rollButton.name = "Level " + (i + 1).ToString("00") + ": " + levelNames[i];
-            rollButton.GetComponentInChildren<Text>().text = rollButton.name;
+            Button levelButton = Instantiate(buttonPrefab);
+            levelButton.name = "Level " + (i + 1).ToString("00") + ": " + levelNames[i];
+            levelButton.GetComponentInChildren<Text>().text = levelButton.name;
             if(i > levelCompleted)
             {
-                rollButton.interactable = false;
+                levelButton.interactable = false;
             }
             else
             {
                 // Each lambda gets its own copy of the index. Capturing i would give every button
                 // the final value.
-                int capturedInt = i;
-                rollButton.onClick.AddListener(() => { FindObjectOfType<SceneSwitcher>().SwitchScene(levelNames[capturedInt]); });
-                rollButton.onClick.AddListener(() => { FindObjectOfType<MenuManager>().GetComponent<AudioSource>().PlayOneShot(onButtonClickSound); });
+                int levelIndex = i;
+                levelButton.onClick.AddListener(() => { FindObjectOfType<SceneSwitcher>().SwitchScene(levelNames[levelIndex]); });
+                levelButton.onClick.AddListener(() => { FindObjectOfType<MenuManager>().GetComponent<AudioSource>().PlayOneShot(onButtonClickSound); });
             }
-            rollButton.transform.SetParent(buttonsParent);
-            rollButton.transform.localPosition = Vector3.zero;
-            buttonsAdded[i] = rollButton;
+            levelButton.transform.SetParent(buttonsParent);
+            levelButton.transform.localPosition = Vector3.zero;
+            buttonsAdded[i] = levelButton;
         }
     }
 
