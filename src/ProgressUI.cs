@@ -18,7 +18,7 @@ public class ProgressUI : MonoBehaviour
         // Counts commas in the saved list, so a missing or empty key gives 0%. Three commas out of
         // eight levels shows "38% complete".
         int commaCount = PlayerPrefs.GetString("Level Completed").Split(',').Length - 1;
-        float progress = (float)commaCount / (float)levels;
+        float progress = (float)commaCount / levels;
 
         string percentage = (progress * 100).ToString("0") + "%";
 
