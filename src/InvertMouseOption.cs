@@ -4,7 +4,7 @@ using UnityEngine.UI;
 public class InvertMouseOption : MonoBehaviour {
     private void OnEnable() {
         // Stored as a float: -1 means inverted, and 1 (the default) means not inverted.
-        GetComponent<Toggle>().isOn = (int) PlayerPrefs.GetFloat("Invert Mouse", 1) == -1;
+        GetComponent<Toggle>().isOn = (int) PlayerPrefs.GetFloat(SaveSystem.PLAYER_PREFS_INVERT_MOUSE, SaveSystem.PLAYER_PREFS_INVERT_MOUSE_DEFAULT_VAL) == -1;
     }
 
     public void SetInvert(bool invert) {

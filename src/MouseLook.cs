@@ -27,7 +27,7 @@ public class MouseLook : MonoBehaviour
         SetCursorLock(true);
         // Stored as a float and truncated; it multiplies vertical input, so 1 (the default) keeps
         // direction, a negative value flips it, and 0 disables pitch.
-        invertMouseDirection = (int)PlayerPrefs.GetFloat("Invert Mouse", 1);
+        invertMouseDirection = (int)PlayerPrefs.GetFloat(SaveSystem.PLAYER_PREFS_INVERT_MOUSE, SaveSystem.PLAYER_PREFS_INVERT_MOUSE_DEFAULT_VAL);
     }
 
 
