@@ -331,10 +331,10 @@ public class Player : MonoBehaviour {
 
         //And now comes the hard part
         //1. We have to determine the wall normals to check whether we can step over them
-        float angle = Vector3.Dot(transform.up, contact.normal.normalized);
+        float upDotNormal = Vector3.Dot(transform.up, contact.normal.normalized);
         // Dot of up and the normal within ±0.5 means a wall-like surface, 60 to 120 degrees from
         // up; floors and ceilings never step.
-        bool canStep =  angle >= -0.5f && angle <= 0.5f;
+        bool canStep =  upDotNormal >= -0.5f && upDotNormal <= 0.5f;
         
         //2. We have to check whether the ray cast has hit something that we don't want to step over
         bool didHit = contact.otherCollider.Raycast(stepVector, out hit, 1);
