@@ -164,7 +164,7 @@ public abstract class Ability : MonoBehaviour
     }
     #endregion
 
-    #region Getter & Setter
+    #region Drain & Recharge
     protected void depleteEnergy()
     {
         // decrease the energy
